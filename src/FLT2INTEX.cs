@@ -40,8 +40,7 @@ namespace WPFExcelReport
                 // Padding with 80 spaces makes Substring succeed for any num up to 80 past the
                 // string's length, so "AB" with num 4 gives "AB  "; a num over length plus 80
                 // throws and the unpadded string comes back.
-                str += "                                                                                ";
-                str = str.Substring(0, num);
+                str = (str + "                                                                                ").Substring(0, num);
             }
             catch (Exception)
             {
