@@ -85,8 +85,6 @@ namespace WPFExcelReport
         /// </summary>
         public bool Execute(XDocument xdoc = null)
         {
-            bool Runflag = false;
-
             // The database helper is created lazily on first use and kept for later calls.
             if (INTEXDBC == null)
             {
